@@ -202,15 +202,17 @@ public class GameTests
         try
         {
             start();
-            byte[] message = Encoding.UTF8.GetBytes("{\"stepPhaseI\":\"waiting\"}");
+            string text = "{\"stepPhaseI\":\"waiting\"}";
+            byte[] message = Encoding.UTF8.GetBytes(text);
             for (int i = 0; i < message.Length; i += 10)
             {
                 await server.SendAsync(new ArraySegment<byte>(message, i, Math.Min(10, message.Length - i)), WebSocketMessageType.Text, i + 10 >= message.Length, default);
             }
+            Assert.True(SpinWait.SpinUntil(() => log.ToString().Contains(text), 5000));
             root.gameObject.SendMessage("OnApplicationQuit");
             Assert.Equal("close", next());
             Assert.True(SpinWait.SpinUntil(() => log.ToString().Contains("Connection closed: True"), 5000));
-            Assert.Single(log.ToString().Split('\n'), line => line.Trim() == "{\"stepPhaseI\":\"waiting\"}");
+            Assert.Single(log.ToString().Split('\n'), line => line.Trim() == text);
         }
         finally
         {
