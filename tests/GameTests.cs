@@ -211,8 +211,10 @@ public class GameTests
             Assert.True(SpinWait.SpinUntil(() => log.ToString().Contains(text), 5000));
             root.gameObject.SendMessage("OnApplicationQuit");
             Assert.Equal("close", next());
-            Assert.True(SpinWait.SpinUntil(() => log.ToString().Contains("Connection closed: True"), 5000));
-            Assert.Single(log.ToString().Split('\n'), line => line.Trim() == text);
+            Assert.True(SpinWait.SpinUntil(() => log.ToString().Contains("Connection closed: True"), 5000) && API.connection.Wait(5000));
+            string[] lines = log.ToString().Split('\n');
+            Assert.Single(lines, line => line.Trim() == text);
+            Assert.Single(lines, line => line.Trim() == "Connection closed: True");
         }
         finally
         {

@@ -17,6 +17,7 @@ namespace Assets.common.API
     public class WebSocket
     {
         private ClientWebSocket webSocket = null;
+        private bool closing = false;
         private event AURORS_kernel.FUNC_VOID_STRING onReceivedCallback;
         private event AURORS_kernel.FUNC_VOID_BOOLEAN onCloseCallback;
 
@@ -106,10 +107,12 @@ namespace Assets.common.API
 
         public async Task Close()
         {
-            if (webSocket == null)
+            // Runs once: the server's answer to our close frame reaches Receive, which calls it again.
+            if (webSocket == null || closing)
             {
                 return;
             }
+            closing = true;
             try
             {
                 await webSocket.CloseAsync(WebSocketCloseStatus.NormalClosure, String.Empty, CancellationToken.None);
