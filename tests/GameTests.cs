@@ -209,9 +209,10 @@ public class GameTests
                 await server.SendAsync(new ArraySegment<byte>(message, i, Math.Min(10, message.Length - i)), WebSocketMessageType.Text, i + 10 >= message.Length, default);
             }
             Assert.True(SpinWait.SpinUntil(() => log.ToString().Contains(text), 5000));
+            Task receiving = API.connection;
             root.gameObject.SendMessage("OnApplicationQuit");
             Assert.Equal("close", next());
-            Assert.True(SpinWait.SpinUntil(() => log.ToString().Contains("Connection closed: True"), 5000) && API.connection.Wait(5000));
+            Assert.True(Task.WaitAll(new[] { receiving, API.connection }, 5000));
             string[] lines = log.ToString().Split('\n');
             Assert.Single(lines, line => line.Trim() == text);
             Assert.Single(lines, line => line.Trim() == "Connection closed: True");

@@ -11,7 +11,7 @@ static class API
 {
     public static string serverUri = "ws://localhost:5080/";
     public static bool connected;
-    public static Task connection;      // ends with the connection
+    public static Task connection;      // the connection's life, then its closing
     static WebSocket webSocket;
 
     public static void createObj()
@@ -32,6 +32,7 @@ static class API
 
     public static Task CloseWebSocket()
     {
-        return webSocket.Close();
+        connection = webSocket.Close();
+        return connection;
     }
 }
