@@ -281,7 +281,6 @@ namespace UnityEngine
 
     public enum KeyCode
     {
-        None = 0,
         Tab = 9
     }
 
