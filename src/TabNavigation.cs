@@ -43,7 +43,7 @@ public class TabNavigation : MonoBehaviour
     void Update()
     {
         GameObject currentSelectedGameObject = system.currentSelectedGameObject;
-        if (Input.GetKeyDown(KeyCode.Tab))
+        if (Input.GetKeyDown(KeyCode.Tab) && items.Count > 0)
         {
             // With nothing selected the index resets to -1, so the increment below lands on item
             // 0.

@@ -247,6 +247,7 @@ public class GameTests
         API.serverUri = "ws://localhost:5082/";     // nothing listens there
         ClientMetadata.matchEndWindow = MatchEndType.victory;
         InitializerStatics.initializeDuringAuthorization();
+        Assert.True(API.connection.Wait(5000));     // the refusal reaches the connect callback
         Assert.Equal(MatchEndType.empty, ClientMetadata.matchEndWindow);
         Assert.Null(ClientMetadata.firstGameToClient);
         Assert.Equal("\"portal\"", JSON.serialize(ENTITY_ON_FIELD_LOCATION_TYPE.portal));

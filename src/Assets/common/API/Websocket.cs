@@ -45,7 +45,7 @@ namespace Assets.common.API
 
                 await Receive();
             }
-            catch (IOException e)
+            catch (Exception e) when (e is IOException || e is WebSocketException)
             {
                 Debug.Log(e);
                 onConnectCallback(false);
@@ -99,7 +99,7 @@ namespace Assets.common.API
 
                 await webSocket.SendAsync(buffer, WebSocketMessageType.Text, true, CancellationToken.None);
             }
-            catch (IOException e)
+            catch (Exception e) when (e is IOException || e is WebSocketException)
             {
                 Debug.Log(e);
             }
@@ -121,7 +121,7 @@ namespace Assets.common.API
                 webSocket.Dispose();
                 onCloseCallback?.Invoke(true);
             }
-            catch (IOException e)
+            catch (Exception e) when (e is IOException || e is WebSocketException)
             {
                 Debug.Log(e);
                 onCloseCallback?.Invoke(false);
