@@ -22,7 +22,7 @@ static class API
         callBacks.onReceivedCallback = message => Debug.Log(message);
         callBacks.onCloseCallback = isClosed => Debug.Log("Connection closed: " + isClosed);
         webSocket.SetCallbacks(callBacks);
-        connection = webSocket.Connent(serverUri, isConnected => connected = isConnected);
+        connection = webSocket.Connect(serverUri, isConnected => connected = isConnected);
     }
 
     public static Task send(object message)

@@ -34,7 +34,7 @@ namespace Assets.common.API
         /// The returned task finishes only when the receive loop ends, so awaiting it waits for the
         /// whole connection lifetime.
         /// </summary>
-        public async Task Connent(string uri, AURORS_kernel.FUNC_VOID_BOOLEAN onConnectCallback)
+        public async Task Connect(string uri, AURORS_kernel.FUNC_VOID_BOOLEAN onConnectCallback)
         {
             try
             {
