@@ -54,7 +54,7 @@ public class CardFactory
                 template.transform.Find("activityType").gameObject.GetComponent<UnityEngine.UI.Text>().fontSize = 8;
                 template.transform.Find("damage").gameObject.transform.Find("text").gameObject.GetComponent<UnityEngine.UI.Text>().fontSize = 10;
                 template.transform.Find("health").gameObject.transform.Find("text").gameObject.GetComponent<UnityEngine.UI.Text>().fontSize = 10;
-                template.transform.Find("description").gameObject.gameObject.transform.Find("text").gameObject.GetComponent<UnityEngine.UI.Text>().fontSize = 5;
+                template.transform.Find("description").gameObject.transform.Find("text").gameObject.GetComponent<UnityEngine.UI.Text>().fontSize = 5;
                 break;
             // Initialize to Large
             default:
