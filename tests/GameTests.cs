@@ -20,11 +20,11 @@ using Xunit;
 [assembly: CollectionBehavior(DisableTestParallelization = true)]
 
 /// <summary>
-/// The jobs, through the scene as the example builds it, against a server on this machine.
+/// What the client does, through the scene as the example builds it, against a server on this machine.
 /// </summary>
 public class GameTests
 {
-    static readonly Guid deckId = new Guid("3C4CA930-0222-4344-91A8-4FE0D3E81C5B");
+    static readonly Guid deckId = ClientMetadata.plantsGuid;
     static readonly Guid wolfId = new Guid("c0000000-0000-0000-0000-000000000001");
     static readonly Guid fireballId = new Guid("c0000000-0000-0000-0000-000000000002");
     static HttpListener listener;
